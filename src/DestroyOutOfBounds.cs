@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Removes the object once it is outside ±25 on x or z, one unit past the ±24 play area.
+/// Sends the object back to its pool once it is outside ±25 on x or z, one unit past the ±24 play area.
 /// </summary>
 public class DestroyOutOfBounds : MonoBehaviour
 {
@@ -17,8 +17,7 @@ public class DestroyOutOfBounds : MonoBehaviour
         // if position x of child class (bullets) is greater than or equal to than 25 or is less than or equal to negative 25 or z of child class (bullets)...
         if (transform.position.x >= 25 || transform.position.x <= -25 || transform.position.z >= 25 || transform.position.z <= -25)
         {
-            // This is a real Destroy, not a deactivation.
-            Destroy(gameObject); // destroy game object
+            gameObject.SetActive(false); // set game object to not active
         }
     }
 }

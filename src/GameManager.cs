@@ -98,7 +98,7 @@ public class GameManager : MonoBehaviour
     {
         foreach(var zombie in zombies) // foreach through the zombies gameObject as an array
         {
-            Destroy(zombie); // destroy zombies
+            zombie.SetActive(false); // send zombies back to their pool
         }
     }
 

@@ -30,8 +30,6 @@ public class PlayerController : MonoBehaviour
         gameManagerScript = GameObject.Find("Game Manager").GetComponent<GameManager>(); // access game object script for game manager
 
         playerRb = GetComponent<Rigidbody>(); // get playerRb component
-        // Zero changes nothing and only writes the current lives to the text.
-        gameManagerScript.UpdateLives(0); // call UpdateLives function from game manager
     }
 
     // Update is called once per frame

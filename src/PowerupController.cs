@@ -4,8 +4,8 @@ using UnityEngine;
 
 public class PowerupController : MonoBehaviour
 {
-    // Start is called before the first frame update
-    void Start()
+    // OnEnable is called each time the powerup is activated
+    void OnEnable()
     {
         StartCoroutine("spawnTime");
     }
@@ -17,7 +17,7 @@ public class PowerupController : MonoBehaviour
     }
 
     /// <summary>
-    /// Gold pickups last 10 seconds and Pow pickups 5. Any other tag is destroyed at once.
+    /// Gold pickups last 10 seconds and Pow pickups 5. Any other tag goes back at once.
     /// </summary>
     private IEnumerator spawnTime()
     {
@@ -30,6 +30,6 @@ public class PowerupController : MonoBehaviour
             yield return new WaitForSeconds(5); // wait 5 seconds
         }
 
-        Destroy(gameObject); // destroy powerup
+        gameObject.SetActive(false); // send powerup back to its pool
     }
 }

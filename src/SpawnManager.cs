@@ -35,6 +35,7 @@ public class SpawnManager : MonoBehaviour
         if (!gameManagerScript.gameOver)
         {
             GameObject ennemy = zombiePooler.GetPooledObject(); // gets current object from the pool and stores it in ennemy
+            if (ennemy == null) return; // no free zombie drawn from the pool
             ennemy.transform.position = generateRandomPos(); // makes the ennmey position = to random position
             ennemy.SetActive(true); // set the ennemy to true;
         }

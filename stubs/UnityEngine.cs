@@ -26,21 +26,12 @@ namespace UnityEngine
             foreach (var component in original.components.Skip(1)) copy.Attach(component.Clone()); // Skip(1): the transform
             return copy;
         }
-
-        public static void Destroy(GameObject obj)
-        {
-            obj.SetActive(false);
-            obj.destroyed = true;
-            Host.objects.Remove(obj);
-            Host.behaviours.RemoveAll(b => b.gameObject == obj);
-        }
     }
 
     public class GameObject : Object
     {
         public string tag = "Untagged";
         internal readonly List<Component> components = new List<Component>();
-        internal bool destroyed;
 
         public GameObject(string name)
         {
@@ -52,9 +43,7 @@ namespace UnityEngine
         public Transform transform { get; }
         public GameObject gameObject => this;
         public bool activeSelf { get; internal set; } = true;
-        public bool activeInHierarchy => destroyed
-            ? throw new InvalidOperationException("The object '" + name + "' has been destroyed but you are still trying to access it.")
-            : activeSelf && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);
+        public bool activeInHierarchy => activeSelf && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);
 
         public bool CompareTag(string tag) => this.tag == tag;
         public T GetComponent<T>() => components.OfType<T>().FirstOrDefault();
