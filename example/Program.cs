@@ -148,12 +148,16 @@ public static class Game
         if (inGameUI.activeSelf) screen += " " + string.Join(" | ", texts.Select(label => label.text));
         var facing = player.transform.rotation * Vector3.forward;
         var heading = (Math.Round(Math.Atan2(facing.x, facing.z) * 180 / Math.PI) + 360) % 360;
-        var state = string.Format("{0}\nt {1:F2} s, player at {2} heading {3}, zombies {4}, bullets {5}, pickups {6}",
-            screen.Trim(), Time.time, player.transform.position, heading, Out("Zombie"), Out("Bullet"), Out("Gold") + Out("Pow"));
+        var state = string.Format("{0}\nt {1:F2} s, player at {2} heading {3}, bullets {4}\nzombies {5}\ngold {6}, pow {7}", screen.Trim(),
+            Time.time, player.transform.position, heading, GameObject.FindGameObjectsWithTag("Bullet").Length, Out("Zombie"), Out("Gold"), Out("Pow"));
         var heard = string.Concat(Host.log.Select(entry => "\n  " + entry));
         Host.log.Clear();
         return state + heard;
     }
 
-    static int Out(string tag) => GameObject.FindGameObjectsWithTag(tag).Length;
+    static string Out(string tag)
+    {
+        var found = GameObject.FindGameObjectsWithTag(tag);
+        return found.Length + string.Concat(found.Select(o => " " + o.transform.position));
+    }
 }
