@@ -93,7 +93,7 @@ public class GameManager : MonoBehaviour
         DestroyZombies(); // call the DestroyZombies function
     }
 
-    // function to destroy remaining zombies
+    // function to send remaining zombies back to their pool
     public void DestroyZombies()
     {
         foreach(var zombie in zombies) // foreach through the zombies gameObject as an array

@@ -1,4 +1,4 @@
-// The engine's player loop in plain form, for the stand-in (not part of Unity's API): it clears the
+// A stand-in for the Unity engine's player loop, not the engine and not part of its API: it clears the
 // scene, runs one frame with the keys held on it, and keeps the log of what was played and written.
 using System;
 using System.Collections.Generic;
