@@ -62,9 +62,10 @@ namespace UnityEngine
         {
             var colliders = objects.Where(o => o.activeInHierarchy).SelectMany(o => o.components.OfType<Collider>()).ToList();
             var now = new List<(Collider, Collider)>();
-            foreach (var body in colliders.Where(c => c.GetComponent<Rigidbody>() != null))
+            foreach (var body in colliders)
             {
                 var rigidbody = body.GetComponent<Rigidbody>();
+                if (rigidbody == null) continue;
                 rigidbody.velocity += Vector3.up * (-9.81f * Time.deltaTime);
                 body.transform.position += rigidbody.velocity * Time.deltaTime;
                 foreach (var ground in colliders.Where(c => !c.isTrigger && c.gameObject != body.gameObject && Overlap(body, c)))
