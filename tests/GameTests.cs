@@ -38,10 +38,16 @@ public class GameTests
         if (frames > 0) Game.Run((turn > 0 ? "d " : "a ") + frames);
     }
 
-    static string ShootNextZombie()
+    // Waits for a zombie to be out and gives the one nearest the player.
+    static GameObject NextZombie()
     {
         Until(() => Out("Zombie").Length > 0);
-        var zombie = Out("Zombie").OrderBy(z => Distance(z.transform.position, Player.position)).First();
+        return Out("Zombie").OrderBy(z => Distance(z.transform.position, Player.position)).First();
+    }
+
+    static string ShootNextZombie()
+    {
+        var zombie = NextZombie();
         Face(zombie.transform.position);
         return Game.Run("click") + Until(() => !zombie.activeSelf);
     }
@@ -176,8 +182,7 @@ public class GameTests
     public void Job9_PickingUpPowGivesALifeBack()
     {
         Game.Run("start");
-        Until(() => Out("Zombie").Length > 0);
-        WalkOnto(Out("Zombie")[0]);
+        WalkOnto(NextZombie());
         Assert.Equal("Lives: 2", Text("Text Lives"));
         var shown = WalkOnto(KillUntilDrop("Pow"));
         Assert.Contains("Powerup Sound plays", shown);
@@ -188,8 +193,7 @@ public class GameTests
     public void Job10_AZombieReachingThePlayerCostsALife()
     {
         Game.Run("start");
-        Until(() => Out("Zombie").Length > 0);
-        var zombie = Out("Zombie")[0];
+        var zombie = NextZombie();
         var shown = Until(() => !zombie.activeSelf);
         Assert.Equal("Lives: 2", Text("Text Lives"));
         Assert.Contains("Hit Sound plays", shown);
