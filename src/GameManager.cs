@@ -49,10 +49,12 @@ public class GameManager : MonoBehaviour
         addInGameUI(); // add the texts from the ui canvas
 
         score = 0; // set score to 0
+        golds = 0; // set golds to 0
         time = 0; // set time to 0
         // Adding zero changes nothing and only refreshes the lives text.
         UpdateLives(0); // set UpdateLives function to 0
         UpdateScore(0); // set Updatescore function to 0
+        goldText.text = "Golds: " + golds; // make the goldText reflect the gold
 
         // gameOver is cleared last, so the texts are assigned before any spawning or scoring can
         // use them.

@@ -226,13 +226,16 @@ public class GameTests
     public void Job12_RestartPlaysTheNextGameAsTheFirst()
     {
         Game.Run("start");
+        WalkOnto(KillUntilDrop("Gold"));
         Until(() => Manager.gameOver);
+        Assert.Equal("Golds: 1", Text("Gold Text"));
         Assert.Equal("that button is not showing", Game.Run("start"));
         Assert.Contains("Menu Sound plays", Game.Run("restart"));
         Assert.True(GameObject.Find("Start Game UI").activeSelf);
         Game.Run("start");
         Assert.Equal("Lives: 3 (max)", Text("Text Lives"));
         Assert.Equal("Kills: 0", Text("Score Text"));
+        Assert.Equal("Golds: 0", Text("Gold Text"));
         Game.Run("wait 100");
         Assert.NotEmpty(Out("Zombie"));
         Assert.Contains("click!", Game.Run("click"));
