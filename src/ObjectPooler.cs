@@ -48,12 +48,12 @@ public class ObjectPooler : MonoBehaviour
     {
         for (int i = 0; i < pooledObjects.Count; i++) // runs until i is equal or less than the amount of the pooled objects (bullets)
         {
-            // Each pass replaces i with a random index, so the search is random rather than in
-            // order. Callers must accept null.
-            i = Random.Range(0, pooledObjects.Count); // select a random item in the pooled list as i up until pooledObjects.Count
-            if (!pooledObjects[i].activeInHierarchy)   // if i is not active in the hierachy
+            // Each pass tries a random index, so the search is random rather than in order and
+            // may miss a free object. Callers must accept null.
+            int pick = Random.Range(0, pooledObjects.Count); // select a random item in the pooled list as pick up until pooledObjects.Count
+            if (!pooledObjects[pick].activeInHierarchy)   // if pick is not active in the hierachy
             {
-                return pooledObjects[i]; // return pooledObject
+                return pooledObjects[pick]; // return pooledObject
             }
         }
         return null;
