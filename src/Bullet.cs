@@ -8,7 +8,7 @@ using UnityEngine;
 /// </summary>
 public class Bullet : MonoBehaviour
 {
-    private GameObject bullet;
+    private GameObject bulletController;
 
     [SerializeField]
     private float speed;
@@ -16,11 +16,11 @@ public class Bullet : MonoBehaviour
     // Start is called before the first frame update
     void Start()
     {
-        bullet = GameObject.Find("Bullet Controller"); // gameObject for bullet controller
+        bulletController = GameObject.Find("Bullet Controller"); // gameObject for bullet controller
         // Start runs only once per instance, so only the first activation snaps the bullet to the
         // controller. Later reuses rely on BulletController setting the position before activating
         // it.
-        transform.position = bullet.transform.position;
+        transform.position = bulletController.transform.position;
     }
 
     // Update is called once per frame
