@@ -57,7 +57,7 @@ public class Zombie : MonoBehaviour
             // An empty drop pool means no drop, not an error.
             if (selectedPowerup == null) return; // no powerup available in the pool
             selectedPowerup.transform.position = transform.position; // make the powerup position = to zombie position
-            selectedPowerup.gameObject.SetActive(true); // active the powerup
+            selectedPowerup.SetActive(true); // active the powerup
 
             StartCoroutine("powerupTime"); // start coroutine named powerupTime
         }
