@@ -67,7 +67,7 @@ public class GameTests
     }
 
     [Fact]
-    public void Job1_StartShowsTheGameTextsAndPlaysTheStartSound()
+    public void StartShowsTheGameTextsAndPlaysTheStartSound()
     {
         var shown = Game.Run("start");
         Assert.Null(GameObject.Find("Start Game UI"));
@@ -78,7 +78,7 @@ public class GameTests
     }
 
     [Fact]
-    public void Job2_TimerCountsWholeSecondsOnlyWhilePlaying()
+    public void TimerCountsWholeSecondsOnlyWhilePlaying()
     {
         Game.Run("wait 100");
         Game.Run("start");
@@ -92,7 +92,7 @@ public class GameTests
     }
 
     [Fact]
-    public void Job3_WalkAlongTheFacingTurnAndRun()
+    public void WalkAlongTheFacingTurnAndRun()
     {
         Game.Run("start");
         Game.Run("w 50");
@@ -106,7 +106,7 @@ public class GameTests
     }
 
     [Fact]
-    public void Job4_JumpOnlyFromTheGround()
+    public void JumpOnlyFromTheGround()
     {
         Game.Run("start");
         Game.Run("space");
@@ -119,7 +119,7 @@ public class GameTests
     }
 
     [Fact]
-    public void Job5_FireAPooledBulletForwardThatGoesBackAfterTwoSeconds()
+    public void FireAPooledBulletForwardThatGoesBackAfterTwoSeconds()
     {
         Game.Run("click");
         Assert.Empty(Out("Bullet"));
@@ -138,7 +138,7 @@ public class GameTests
     }
 
     [Fact]
-    public void Job6_ZombiesSpawnEveryTwoSecondsAndChaseThePlayer()
+    public void ZombiesSpawnEveryTwoSecondsAndChaseThePlayer()
     {
         Game.Run("wait 200");
         Assert.Empty(Out("Zombie"));
@@ -156,7 +156,7 @@ public class GameTests
     }
 
     [Fact]
-    public void Job7_ShootingAZombieScoresAndSometimesDropsAPickup()
+    public void ShootingAZombieScoresAndSometimesDropsAPickup()
     {
         Game.Run("start");
         var shown = ShootNextZombie();
@@ -170,7 +170,7 @@ public class GameTests
     }
 
     [Fact]
-    public void Job8_PickingUpGoldCountsIt()
+    public void PickingUpGoldCountsIt()
     {
         Game.Run("start");
         var shown = WalkOnto(KillUntilDrop("Gold"));
@@ -179,7 +179,7 @@ public class GameTests
     }
 
     [Fact]
-    public void Job9_PickingUpPowGivesALifeBack()
+    public void PickingUpPowGivesALifeBack()
     {
         Game.Run("start");
         WalkOnto(NextZombie());
@@ -190,7 +190,7 @@ public class GameTests
     }
 
     [Fact]
-    public void Job10_AZombieReachingThePlayerCostsALife()
+    public void AZombieReachingThePlayerCostsALife()
     {
         Game.Run("start");
         var zombie = NextZombie();
@@ -202,7 +202,7 @@ public class GameTests
     }
 
     [Fact]
-    public void Job11_GameOverAtNoLivesPlaysItsSoundsAndStopsPlay()
+    public void GameOverAtNoLivesPlaysItsSoundsAndStopsPlay()
     {
         Game.Run("start");
         var shown = Until(() => Manager.gameOver);
@@ -223,7 +223,7 @@ public class GameTests
     }
 
     [Fact]
-    public void Job12_RestartPlaysTheNextGameAsTheFirst()
+    public void RestartPlaysTheNextGameAsTheFirst()
     {
         Game.Run("start");
         WalkOnto(KillUntilDrop("Gold"));
